@@ -22,7 +22,7 @@ namespace CobranzaAutComPre
         private int puertoCorreo = 0;
         private string smtp = "";
         private bool usaSSL = true;
-        private string urlServer = "https://cobranza.example";
+        private string urlServer = ConfigurationManager.AppSettings["urlServer"] ?? "https://cobranza.example";
 
         public string ObtenerSerieDesdeRegedit()
         {
