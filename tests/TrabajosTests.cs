@@ -28,6 +28,13 @@ namespace CobranzaAutComPre
             }
         }
 
+        // Starts Debian's aiosmtpd on the configured port; it keeps each message in the Mailbox folder buzon.
+        internal static Process IniciaCorreo(string buzon)
+        {
+            var puerto = ConfigurationManager.AppSettings["puertoCorreo"];
+            return IniciaServidor($"-m aiosmtpd -n -l 127.0.0.1:{puerto} -c aiosmtpd.handlers.Mailbox {buzon}", int.Parse(puerto));
+        }
+
         // Pumps the window's messages until the box shows a text, for at most ten seconds.
         internal static string EsperaTexto(Control caja)
         {
@@ -42,8 +49,7 @@ namespace CobranzaAutComPre
         public void EnviaCorreoDesdeLaVentana()
         {
             var buzon = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-            var puerto = ConfigurationManager.AppSettings["puertoCorreo"];
-            var smtp = IniciaServidor($"-m aiosmtpd -n -l 127.0.0.1:{puerto} -c aiosmtpd.handlers.Mailbox {buzon}", int.Parse(puerto));
+            var smtp = IniciaCorreo(buzon);
             try
             {
                 using (var frm = new frmPrincipal())
