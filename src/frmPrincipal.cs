@@ -16,7 +16,7 @@ namespace CobranzaAutComPre
         private void btnEnviarCorreo_Click(object sender, EventArgs e)
         {
             var destinatarios = txtDestinatarios.Text
-                .Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries)
+                .Split(';', ',')
                 .Select(d => d.Trim())
                 .Where(d => d != "")
                 .ToList();
