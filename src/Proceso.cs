@@ -81,6 +81,11 @@ namespace CobranzaAutComPre
                 // cannot tell a failure from a success.
                 txtLog.Text += "Ocurrio un error enviando correo: " + ex.Message + Environment.NewLine;
             }
+            finally
+            {
+                mail.Dispose();
+                smtpClient.Dispose();
+            }
         }
         /// <summary>
         /// Devuelve true si el protocolo (p.ej. "whatsapp") está registrado en Windows.
